@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class LoginRegisterController : MonoBehaviour {
+
+	public static bool isGuest = false;
+}

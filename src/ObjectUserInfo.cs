@@ -1,0 +1,6 @@
+public class ObjectUserInfo {
+	public string Name = "";
+	public string Phone = "";
+	public string Address = "";
+	public string Point = "0";
+}

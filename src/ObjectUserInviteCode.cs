@@ -1,0 +1,4 @@
+public class ObjectUserInviteCode {
+	public string Code;
+	public string DeviceId;
+}
