@@ -8,7 +8,7 @@ using UnityEngine.Analytics;
 using UnityEngine.SceneManagement;
 
 public static class Program {
-	public static string serverUrl;
+	static string serverUrl;
 	public static MainScreenController main;
 
 	public static void Main (string[] args) {

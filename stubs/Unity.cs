@@ -30,11 +30,10 @@ namespace UnityEngine {
 	public class GameObject {
 		public string name;
 		public List<Component> components = new List<Component> ();
-		bool active = true;
 		public GameObject (string name) { this.name = name; AddComponent (typeof (Transform)); }
 		public Transform transform => GetComponent<Transform> ();
-		public bool activeSelf => active;
-		public void SetActive (bool value) { active = value; }
+		public bool activeSelf { get; private set; } = true;
+		public void SetActive (bool value) { activeSelf = value; }
 		public T GetComponent<T> () { return components.OfType<T> ().FirstOrDefault (); }
 		public T AddComponent<T> () where T : Component { return (T) AddComponent (typeof (T)); }
 		public Component AddComponent (Type type) {
