@@ -1,4 +1,5 @@
-// Stand-in for UniWebView, a web renderer that can't be had here: it keeps its url, insets and whether it shows; it renders nothing.
+// Stand-in for UniWebView, a web renderer that can't be had here: it keeps its url, insets and whether it shows;
+// it renders nothing, so a reload reports a failed load.
 using System;
 using UnityEngine;
 
@@ -12,7 +13,7 @@ public class UniWebView : MonoBehaviour {
 	public bool backButtonEnable = true, showSpinner = true, shown;
 	public event Action<UniWebView, bool, string> OnLoadComplete;
 	public void SetShowSpinnerWhenLoading (bool show) { showSpinner = show; }
-	public void Reload () { loaded = url; }
+	public void Reload () { loaded = url; OnLoadComplete?.Invoke (this, false, "nothing rendered: " + url); }
 	public void Show (bool fade, UniWebViewTransitionEdge edge, float duration, Action finished) { shown = true; }
 	public void Hide (bool fade, UniWebViewTransitionEdge edge, float duration, Action finished) { shown = false; }
 }
