@@ -23,6 +23,7 @@ public static class Program {
 
 	public static void Load (string scene) {
 		main?.gameObject.SendMessage ("OnDisable");
+		main?.gameObject.SendMessage ("OnDestroy");
 		main = new GameObject (scene).AddComponent<MainScreenController> ();
 		foreach (var f in typeof (MainScreenController).GetFields ()) {
 			var t = f.FieldType;

@@ -265,6 +265,10 @@ public class MainScreenController : MonoBehaviour
 		topAdBannerTable.GetComponent<UICenterOnChild> ().onCenter -= slideCenterDone;
 	}
 
+	void OnDestroy(){
+		RemoteSettings.Updated -= new RemoteSettings.UpdatedEventHandler (RemoteSettingsUpdated);
+	}
+
 	void slideCenterDone(GameObject centeredObject){
 		if (!groupTimeLine.activeSelf) {
 			return;

@@ -115,6 +115,8 @@ public class MainScreenTests {
 		Assert.Equal ("", MyConstant.getSavedUserName () + MyConstant.getSavedPassword () + MyConstant.getLoginMEthod ());
 		Assert.True (MainScreenController.isLogingOut);
 		Assert.NotSame (scene, main);
+		Run ("remote WEB_LINK http://localhost/shop");
+		Assert.Equal ("http://localhost/shop", main.uniWebView.loaded);
 	}
 
 	[Fact]
