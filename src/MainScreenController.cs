@@ -93,11 +93,11 @@ public class MainScreenController : MonoBehaviour
 		bottomMenuHeightRatio = 10.91954f;
 		float width = 375f;
 		float height = 812f;
-		float screenRatio = (((float)Screen.width) / ((float)Screen.height));
-		float webView_float_Ratio = screenRatio/((float)width/(float)height);
+		float screenRatio = (float)Screen.width / Screen.height;
+		float webViewRatio = screenRatio/(width/height);
 		Debug.Log ("screenRatio = " + screenRatio);
 
-		bottomMenuHeightRatio *= webView_float_Ratio;
+		bottomMenuHeightRatio *= webViewRatio;
 
 		Debug.Log ("bottomMenuHeightRatio = " + bottomMenuHeightRatio);
 
