@@ -334,8 +334,6 @@ public class MainScreenController : MonoBehaviour
 		btShop.normalSprite = "shop1";
 		btGift.normalSprite = "gift1";
 		btSetting.normalSprite = "setting1";
-
-		var bounds = NGUIMath.CalculateRelativeWidgetBounds (bottomMenu.transform);
 	}
 	public void openGroupGift(){
 		if (LoginRegisterController.isGuest) {

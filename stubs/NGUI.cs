@@ -19,7 +19,3 @@ public class UICenterOnChild : MonoBehaviour {
 	public Action<GameObject> onCenter;
 	public void CenterOn (Transform target) { onCenter?.Invoke (target.gameObject); }
 }
-
-public static class NGUIMath {
-	public static Bounds CalculateRelativeWidgetBounds (Transform root) { return new Bounds (); }
-}

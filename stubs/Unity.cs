@@ -11,7 +11,6 @@ namespace UnityEngine {
 		public float x, y, z;
 		public Vector3 (float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
 	}
-	public struct Bounds {}
 	public class Texture {}
 
 	public static class Debug { public static void Log (object message) { Console.WriteLine (message); } }
