@@ -198,7 +198,7 @@ public class MainScreenController : MonoBehaviour
 			}
 		}
 
-		GameObject lblVouchers = Instantiate (preblblMaKhuyenMai, giftTable.transform, false);
+		Instantiate (preblblMaKhuyenMai, giftTable.transform, false);
 
 		for(int i = 0; i < giftList.Count; i++){//start with voucher
 			if (int.Parse (giftList [i].Point) == 0) {
